@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CharacterBehavior : MonoBehaviour {
+
+	void Start () 
+	{
+	 
+	}
+	
+	void Update () 
+	{
+	 
+	}
+}
