@@ -203,7 +203,7 @@ public class PlayerPrefsExt
 		{ return defaultValue; }
 	}
 
-	public static float GetFloat(PrefKeys key, float defaultValue )
+	public static float GetFloat(PrefKeys key, float defaultValue = 0 )
 	{
 		string data = string.Empty;
 		if ( values.TryGetValue( key, out data ) )
