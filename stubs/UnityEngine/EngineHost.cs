@@ -28,6 +28,12 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, input and unsaved pref, as a new run of the program.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components)
+                    c.destroyed = true;
+            }
             objects.Clear();
             _behaviours.Clear();
             _toDestroy.Clear();

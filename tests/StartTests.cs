@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The start program: the README's example plays the intro, then level 0 to its dashboard.</summary>
+public class StartTests : GameTest
+{
+    [Fact]
+    public void ExamplePlaysTheIntroThenLevelZeroToItsDashboard()
+    {
+        Scenes.Register();
+        EngineHost.Start();
+        TextWriter console = Console.Out;
+        Console.SetOut(TextWriter.Null);
+        try
+        {
+            foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "example.txt")))
+                Commands.Run(line);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Equal(CourseStatus.complete, SaveLoader.LoadLevelStatus(199));
+        Assert.Equal(CourseStatus.complete, SaveLoader.LoadLevelStatus(0));
+        Assert.Equal("Success", LevelState);
+        Assert.Equal(ToggleUIObjectsEnum.Dashboard, Screen(Game.uiManager));
+        Assert.Equal("1400", Pref(PlayerPrefsExt.PrefKeys.totalPlayerScore));
+        AssertNoErrors();
+    }
+}
