@@ -197,7 +197,7 @@ public class MenuState : StateBase
 
         PlayerPrefsExt.SetInt(PlayerPrefsExt.PrefKeys.totalPlayerScore, currentMoney);
         _carSelector.Upgrade();
-        ShowShowroom();
+        uiManager.ToggleScreen(ToggleUIObjectsEnum.Showroom);
     }
 
     public void OnUpgradePress()
