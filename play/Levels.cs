@@ -3,8 +3,8 @@ using static Build;
 
 /// <summary>
 /// The level table: ids 0-11 are played in the city (0-5 by day, 6-11 in the evening); 199 is the
-/// first-start intro, 299 and 399 the closing cutscenes. Each incident stands straight ahead of the
-/// spawn areas, so throttle alone reaches it.
+/// first-start intro, 299 and 399 the closing cutscenes. Each incident stands ahead of the spawn
+/// areas, so throttle alone reaches its checkpoint.
 /// </summary>
 public static class Levels
 {
@@ -88,7 +88,7 @@ public static class Levels
     static Transform CarIncident(Transform prefabs, GameObject driver)
     {
         Transform incident = Incident("CarIncident", prefabs, "The engine is flooded, but it will start");
-        Transform car = Scenes.Vehicle("StalledCar", incident, new Vector3(4, 0, 0), driver, null);
+        Transform car = Scenes.Vehicle("StalledCar", incident, new Vector3(1, 0, 0), driver, null);
         car.GetComponent<Truck>().enabled = false;
         car.GetComponent<CarDynamics>().controller = CarDynamics.Controller.mobile;
         car.GetComponent<MobileControllerAdapter>().enabled = false;
@@ -104,7 +104,7 @@ public static class Levels
 
     static void Runner(Transform incident, float z)
     {
-        GameObject go = Box("Runner", incident, new Vector3(4, 0, z), new Vector3(0.6f, 1.8f, 0.6f));
+        GameObject go = Box("Runner", incident, new Vector3(1, 0, z), new Vector3(0.6f, 1.8f, 0.6f));
         var runner = go.AddComponent<AverageDestruction>();
         runner.type = ScoringObjectType.Pedestrian;
         runner.points = 10;

@@ -232,7 +232,7 @@ public static class Scenes
         car.AddComponent<UpgradeUnitImposter>();
     }
 
-    static void BuildCity()
+    public static void BuildCity()
     {
         Box("Ground", null, new Vector3(0, -1, 0), new Vector3(1000, 1, 1000));
         Transform prefabs = Obj("CityPrefabs").transform;
@@ -292,7 +292,7 @@ public static class Scenes
 
     /// <summary>
     /// Spawn areas along the road: the ManagerCar at the start, the backup vehicles in the next lane,
-    /// the incident straight ahead and the move target beyond it.
+    /// the incident ahead on the right and the move target beyond it.
     /// </summary>
     static Factory CityFactory(string name, bool moveTarget)
     {
@@ -301,7 +301,7 @@ public static class Scenes
         var areas = new System.Collections.Generic.List<SpawnEntry>();
         foreach (SpawnType type in Vehicles)
             areas.Add(Area(go.transform, type, type == SpawnType.ManagerCar ? 0 : 4, type == SpawnType.ManagerCar ? 0 : 10));
-        areas.Add(Area(go.transform, SpawnType.Target, 0, 60));
+        areas.Add(Area(go.transform, SpawnType.Target, 3, 60));
         if (moveTarget)
             areas.Add(Area(go.transform, SpawnType.MoveTarget, 4, 120));
         factory.spawnAreas = areas.ToArray();

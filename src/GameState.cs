@@ -63,6 +63,7 @@ public class GameState : StateBase
         if (GameRoot.instance != null)
         {
             GameRoot.Game.onGameEnd -= HandleonGameEnd;
+            GameRoot.Game.onGameRestart -= OnRestartLevel;
         }
     }
 

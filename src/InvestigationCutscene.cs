@@ -70,9 +70,9 @@ public class InvestigationCutscene: LevelState
 
 		var lookPoint = input.target;
 		var doorLeftFront = input.player.GetComponent<Truck> ().driverDoor.position;
-		// The right-side door point is taken 1.5 units to the left of the truck's position.
+		// The right-side door point is taken 1.5 units to the right of the truck's position.
 		var doorRidthFront = input.player.position;
-		doorRidthFront += input.player.right * -1.5f;
+		doorRidthFront += input.player.right * 1.5f;
 
 		float leftFrontDistance = Vector3.Distance(doorLeftFront, lookPoint.position);
 		float ridthFrontDistance = Vector3.Distance(doorRidthFront, lookPoint.position);
