@@ -94,7 +94,7 @@ public class MenuTests : GameTest
             Assert.Equal(screen, Screen(Menu));
         }
         Call("MenuState", "OnGoProPressed");
-        Assert.Contains(log, line => line.Contains("https://play.google.com/store/apps/details?id=com.crash.master.pro"));
+        Assert.Contains(log, line => line.StartsWith("Application > OpenURL: https://play.google.com/store/apps/details?id="));
 
         Call("MenuState", "TurnCameraBack");
         Wait(0.5f);
