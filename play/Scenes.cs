@@ -58,12 +58,13 @@ public static class Scenes
         root.adsManager = Obj("AdsManager", r).AddComponent<AdsManager>();
         root.adsManager.setupInfo = new AdSetupInfo { appKey = "local", videoLength = 5 };
 
+        // Before the HUD's VirtualController, whose pressed buttons override the keyboard.
+        Obj("KeyboardController", r).AddComponent<KeyboardController>();
         GameUI ui = BuildGameUI(r, prefabs);
         root.ui = ui;
         root.game = Obj("GameManager", r).AddComponent<GameManager>();
         root.game.uiManager = ui;
         menu.uiManager = BuildMenuUI(r);
-        Obj("KeyboardController", r).AddComponent<KeyboardController>();
 
         var keeper = Obj("SpawnKeeper", r).AddComponent<SpawnKeeper>();
         var driver = Obj("Driver", prefabs);
