@@ -72,22 +72,12 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = Color.white;
-
-        public Material() { }
-
-        public Material(Material source)
-        {
-            color = source.color;
-            name = source.name;
-        }
     }
 
     public class TextAsset : Object
     {
         readonly string _text;
 
-        public TextAsset() : this(string.Empty) { }
         public TextAsset(string text) { _text = text; }
         public string text { get { return _text; } }
     }
@@ -110,8 +100,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public bool loop;
         public float minDistance = 1f;
         public float maxDistance = 500f;
         float _startTime;
@@ -123,7 +111,7 @@ namespace UnityEngine
             {
                 if (!_playing || clip == null)
                     return false;
-                return loop || Time.unscaledTime < _startTime + clip.length;
+                return Time.unscaledTime < _startTime + clip.length;
             }
         }
 
@@ -152,7 +140,6 @@ namespace UnityEngine
         public float GetFloat(string name) { float v; return _floats.TryGetValue(name, out v) ? v : 0f; }
         public void SetBool(string name, bool value) { _bools[name] = value; }
         public bool GetBool(string name) { bool v; return _bools.TryGetValue(name, out v) && v; }
-        public void SetTrigger(string name) { _bools[name] = true; }
     }
 
     public class Renderer : Component

@@ -15,7 +15,6 @@ namespace UnityEngine
         public float drag;
         public float mass = 1f;
         public bool isKinematic;
-        public bool useGravity = true;
 
         public Vector3 velocity
         {
@@ -35,8 +34,6 @@ namespace UnityEngine
             _sleeping = true;
         }
 
-        public void WakeUp() { _sleeping = false; }
-        public bool IsSleeping() { return _sleeping; }
 
         internal void Step(float dt)
         {
@@ -102,13 +99,6 @@ namespace UnityEngine
     {
         const float ContactSlop = 0.001f;
         static HashSet<(Collider, Collider)> _contacts = new HashSet<(Collider, Collider)>();
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
-        }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {

@@ -129,7 +129,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
 
         public static void SetString(string key, string value) { Values[key] = new[] { "string", value }; }
@@ -180,7 +179,6 @@ namespace UnityEngine
             return _axes.TryGetValue(axisName, out value) ? value : 0f;
         }
 
-        public static bool GetButton(string buttonName) { return _buttons.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return _buttonsDown.Contains(buttonName); }
         public static bool GetMouseButton(int button) { return _mouseButtons[button]; }
 

@@ -111,8 +111,6 @@ namespace UnityEngine
             return new Vector3(q.x / _localScale.x, q.y / _localScale.y, q.z / _localScale.z);
         }
 
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
         public Matrix4x4 localToWorldMatrix
         {
             get
@@ -152,13 +150,6 @@ namespace UnityEngine
         public void RotateAround(Vector3 axis, float angle)
         {
             rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
     }
 }
