@@ -33,18 +33,7 @@ public class Factory : MonoBehaviour
 
     public Transform GetSpawnAreaByType(SpawnType type)
     {
-        if (spawnAreas == null)
-            return null;
-
-        foreach (SpawnEntry area in spawnAreas)
-        {
-            if (area.type == type)
-            {
-                return area.transform;
-            }
-        }
-
-        return null;
+        return SpawnEntry.Find(spawnAreas, type);
     }
 
     public bool IsSpawnTypeExist(SpawnType type)

@@ -28,7 +28,7 @@ public class SpawnKeeper : MonoBehaviour
     /// </summary>
     public Transform GetPlayer
     {
-        get { return FindByType(players, _playerType); }
+        get { return SpawnEntry.Find(players, _playerType); }
     }
 
     public SpawnType GetPlayerType
@@ -41,22 +41,6 @@ public class SpawnKeeper : MonoBehaviour
     /// </summary>
     public Transform GetTarget
     {
-        get { return FindByType(targets, _targetType); }
-    }
-
-    static Transform FindByType(SpawnEntry[] entries, SpawnType type)
-    {
-        if (entries == null)
-            return null;
-
-        foreach (SpawnEntry entry in entries)
-        {
-            if (entry.type == type)
-            {
-                return entry.transform;
-            }
-        }
-
-        return null;
+        get { return SpawnEntry.Find(targets, _targetType); }
     }
 }
