@@ -27,7 +27,8 @@ public class Fire : MonoBehaviour
 
     void Update()
     {
-        if (!burning || !_pressed)
+        // It burns down only while something listens, so a fire held too early still counts.
+        if (!burning || !_pressed || ExtinguishCompleteEvent == null)
             return;
 
         _extinguishedTime += Time.deltaTime;

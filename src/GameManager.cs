@@ -85,6 +85,9 @@ public class GameManager : MonoBehaviour
         gameStarted = false;
         player = null;
         target = null;
+        // Preload parents the level's map under the persistent HUD, so it goes with the level.
+        if (minimap != null)
+            Destroy(minimap.gameObject);
         minimap = null;
 
         Time.timeScale = 1;

@@ -39,7 +39,7 @@ public class GameState : StateBase
         // here.
         if (level == levelIn.GetCurrentLevel().info.scene)
         {
-            
+            _pause = false;
 
             levelOut = (LevelOutController)FindObjectOfType(typeof(LevelOutController));
 

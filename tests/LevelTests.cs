@@ -183,6 +183,8 @@ public class LevelTests : GameTest
     {
         Start();
         Investigate(1);
+        // Held during the investigation, a fire burns down only once Extinguish listens to it.
+        Press("Fire", true);
         RideBackup("FireCar");
         Assert.Equal(("Extinguish", ToggleUIObjectsEnum.Observation), (LevelState, Screen(Game.uiManager)));
         Assert.Equal(Vector3.zero, Game.player.GetComponent<Rigidbody>().velocity);
@@ -196,7 +198,7 @@ public class LevelTests : GameTest
         }
         Press("Fire", true);
         Wait(2.5f);
-        Assert.Equal(1, Count("Marker"));
+        Assert.Equal(1, Game.uiManager.Screens[8].stateOn.transform.childCount);
         Press("Fire", true, 1);
         Wait(2.5f);
         Assert.Equal("Success", LevelState);
@@ -246,6 +248,7 @@ public class LevelTests : GameTest
         Assert.Equal((0f, ToggleUIObjectsEnum.Pause, timer), (Time.timeScale, Screen(Game.uiManager), Game.uiManager.timerLabel.text));
         Call("GameState", "OnPause");
         Assert.Equal((1f, ToggleUIObjectsEnum.GameScreen), (Time.timeScale, Screen(Game.uiManager)));
+        Call("GameState", "OnPause");
         Call("GameState", "OnReturnToMenu");
         Wait(0.5f);
         Assert.Equal((StateEnum.MenuState, ToggleUIObjectsEnum.StartScreen), (GameRoot.instance.currentState.stateType, Screen(GameRoot.instance.states[0].GetComponent<MenuState>().uiManager)));
@@ -256,6 +259,10 @@ public class LevelTests : GameTest
         Wait(1);
         Assert.Equal(1, log.Count(line => line == "GameManager > game disposed"));
         Assert.Equal("Briefing", LevelState);
+        Transform hud = Game.uiManager.Screens[0].stateOn.transform;
+        Assert.Single(Enumerable.Range(0, hud.childCount), i => hud.GetChild(i).name == "NJGMap");
+        Call("GameState", "OnPause");
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Theory]
@@ -287,10 +294,9 @@ public class LevelTests : GameTest
         Game.OnStartPressed();
         Wait(2.5f);
         Transform prefab = Object.FindObjectOfType<LevelOutController>().pedestrianSpawner.prefab;
-        var pedestrian = (GameObject)Object.Instantiate(prefab.gameObject, new Vector3(0, 0, 30), Quaternion.identity);
+        Object.Instantiate(prefab.gameObject, new Vector3(0, 0, 30), Quaternion.identity);
         Input.SetAxis("Throttle", 1);
         Wait(3);
-        pedestrian.GetComponent<AverageDestruction>().ForcedDestroy();
         Assert.Equal(("1", "10", -10), (Pref(PlayerPrefsExt.PrefKeys.pedestriansHit), Pref(PlayerPrefsExt.PrefKeys.pedestriansHitPoints), ScoreController.instance.points));
     }
 

@@ -85,7 +85,7 @@ namespace UnityEngine
         internal void AttachTo(Transform newParent)
         {
             if (_parent != null)
-                _parent._children.Remove(this);
+                _parent._children.RemoveAll(c => ReferenceEquals(c, this));
             _parent = newParent;
             if (newParent != null)
                 newParent._children.Add(this);
