@@ -89,11 +89,6 @@ public static class Scenes
         menu.playerCollection = keeper;
         menu.levelInController = levels;
         game.levelIn = levels;
-        cutscenes.cutscenes = new[]
-        {
-            new CutsceneInfo { type = CutsceneType.startCutscene, cutscene = Levels.Find(levels, 199).cutscene },
-            new CutsceneInfo { type = CutsceneType.endCutscene, cutscene = Levels.Find(levels, 399).cutscene }
-        };
     }
 
     /// <summary>Screens: 0 the HUD, 7 Investigation, 8 Observation, as the level states expect.</summary>

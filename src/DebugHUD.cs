@@ -8,11 +8,6 @@ public class DebugHUD : MonoBehaviour
 {
     private static Dictionary<string, string> _lines = new Dictionary<string, string>();
 
-    public static Dictionary<string, string> lines
-    {
-        get { return _lines; }
-    }
-
     public static void Log(string key, string text)
     {
         _lines[key] = text;

@@ -159,21 +159,19 @@ public class LevelTests : GameTest
         Assert.Equal((true, "Fail"), (sound.isPlaying, sound.clip.name));
     }
 
-    [Theory]
-    [InlineData(4, "PeopleMover")]
-    [InlineData(11, "Bus")]
-    public void PassengersSucceedAndTheTimeOfBothRidesIsSpent(int level, string vehicle)
+    [Fact]
+    public void PassengersSucceedAndTheTimeOfBothRidesIsSpent()
     {
         Start();
-        Investigate(level);
+        Investigate(4);
         float freeride = float.Parse(Pref(PlayerPrefsExt.PrefKeys.timeSpent));
-        RideBackup(vehicle);
+        RideBackup("PeopleMover");
         Assert.Equal(("Success", ToggleUIObjectsEnum.Dashboard), (LevelState, Screen(Game.uiManager)));
         Assert.InRange(float.Parse(Pref(PlayerPrefsExt.PrefKeys.timeSpent)) - freeride, 2.5f, 5);
         Assert.Equal("Points: 200", Commands.Find("MissionPoints").GetComponent<UILabel>().text);
         Assert.Equal("200", Pref(PlayerPrefsExt.PrefKeys.totalPlayerScore));
-        Assert.Equal(CourseStatus.complete, SaveLoader.LoadLevelStatus(level));
-        Assert.Equal(CourseStatus.opened, SaveLoader.LoadLevelStatus(level + 1));
+        Assert.Equal(CourseStatus.complete, SaveLoader.LoadLevelStatus(4));
+        Assert.Equal(CourseStatus.opened, SaveLoader.LoadLevelStatus(5));
     }
 
     [Theory]

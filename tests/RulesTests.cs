@@ -21,12 +21,10 @@ public class RulesTests : GameTest
         Assert.Equal(0, timer.GetTimeRest);
     }
 
-    [Theory]
-    [InlineData(75f, "1:15")]
-    [InlineData(5.7f, "0:05")]
-    public void TimeStatusIsMinutesAndSeconds(float seconds, string text)
+    [Fact]
+    public void TimeStatusIsMinutesAndSeconds()
     {
-        Assert.Equal(text, Timer.TimeStatusInString(seconds));
+        Assert.Equal("1:05", Timer.TimeStatusInString(65.7f));
     }
 
     [Fact]

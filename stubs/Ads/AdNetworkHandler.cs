@@ -27,21 +27,15 @@ public class AdNetworkHandler : AdNotifier, IAdHandler
 
     public void CacheAds()
     {
-        if (_info == null)
-        {
-            Debug.Log("AdNetworkHandler > cannot cache ads: not initialized");
-            return;
-        }
-
         _cached = true;
         Debug.Log("AdNetworkHandler > ads cached");
     }
 
     public void ShowVideoAds()
     {
-        if (_info == null || !_cached)
+        if (!_cached)
         {
-            Debug.Log("AdNetworkHandler > video ad failed: ads are not initialized and cached");
+            Debug.Log("AdNetworkHandler > video ad failed: ads are not cached");
             AdRequestFail();
             return;
         }
@@ -95,9 +89,9 @@ public class AdNetworkHandler : AdNotifier, IAdHandler
 
     private void ShowInterstitial(string placement)
     {
-        if (_info == null || !_cached)
+        if (!_cached)
         {
-            Debug.Log("AdNetworkHandler > " + placement + " ad not shown: ads are not initialized and cached");
+            Debug.Log("AdNetworkHandler > " + placement + " ad not shown: ads are not cached");
             return;
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the car physics package's CarDynamics (outside library): drives the car's Rigidbody
 // from its controller. With `external` the input comes from the first enabled CarController that is
-// not the default MobileCarController; in every other mode from the enabled MobileCarController.
+// not the default MobileCarController; with `mobile` from the enabled MobileCarController.
 // Each FixedUpdate the forward speed is changed by throttle, brake (which reverses past a stop, up
 // to a third of maxSpeed) and a small rolling slowdown without pedals; steering turns the car about
 // world up in proportion to speed; the body's velocity is set along the car's forward, keeping its
@@ -10,7 +10,7 @@ using UnityEngine;
 [RequireComponent(typeof(Rigidbody))]
 public class CarDynamics : MonoBehaviour
 {
-    public enum Controller { axis, mouse, mobile, external }
+    public enum Controller { mobile, external }
 
     public Controller controller = Controller.mobile;
 

@@ -16,13 +16,8 @@ public class LeaderboardManager
         }
     }
 
-    private bool signedIn;
-
     public void ShowLeaderboardUI()
     {
-        if (signedIn)
-            Debug.Log("LeaderboardManager > showing the leaderboard UI");
-        else
-            Debug.Log("LeaderboardManager > cannot show the leaderboard UI: no player is signed in");
+        Debug.Log("LeaderboardManager > cannot show the leaderboard UI: no player is signed in");
     }
 }

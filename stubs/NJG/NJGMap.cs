@@ -22,12 +22,6 @@ public class NJGMap : MonoBehaviour
             miniMap = GetComponentInChildren<NJGMiniMap>();
     }
 
-    void OnDestroy()
-    {
-        if (object.ReferenceEquals(instance, this))
-            instance = null;
-    }
-
     public void GenerateMap()
     {
         Collider[] colliders = Object.FindObjectsOfType<Collider>();

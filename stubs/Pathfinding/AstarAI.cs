@@ -1,6 +1,6 @@
 // Stand-in for the A* Pathfinding Project's AstarAI (outside library): while enabled it walks its
 // object straight toward targetPosition (no navigation mesh) over x/z, keeping its height, at
-// `speed` units per second, facing the way it goes. targetReached is set within endReachedDistance.
+// `speed` units per second, facing the way it goes, and stops within endReachedDistance.
 using UnityEngine;
 
 public class AstarAI : MonoBehaviour
@@ -9,8 +9,6 @@ public class AstarAI : MonoBehaviour
     public float speed = 3f;
     public float endReachedDistance = 0.2f;
 
-    public bool targetReached { get; private set; }
-
     void Update()
     {
         Vector3 position = transform.position;
@@ -18,12 +16,7 @@ public class AstarAI : MonoBehaviour
         float distance = toTarget.magnitude;
 
         if (distance <= endReachedDistance)
-        {
-            targetReached = true;
             return;
-        }
-
-        targetReached = false;
 
         Vector3 direction = toTarget / distance;
         float step = Mathf.Min(speed * Time.deltaTime, distance);

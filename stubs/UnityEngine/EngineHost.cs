@@ -4,7 +4,6 @@
 // coroutines, LateUpdate, then the deferred destroys and a requested scene load. The start program
 // and the tests call it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -246,11 +245,6 @@ namespace UnityEngine
                 return;
             }
             Component component = o as Component;
-            if (component is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted");
-                return;
-            }
             if (component != null)
             {
                 Disable(component as MonoBehaviour);
@@ -275,8 +269,6 @@ namespace UnityEngine
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null)
             {
-                if (mb.awoken)
-                    Send(mb, "OnDestroy");
                 mb.StopAllCoroutines();
                 _behaviours.Remove(mb);
             }
@@ -294,9 +286,7 @@ namespace UnityEngine
                 return;
             try
             {
-                object result = method.Invoke(mb, args);
-                if (result is IEnumerator)
-                    mb.StartCoroutine((IEnumerator)result);
+                method.Invoke(mb, args);
             }
             catch (TargetInvocationException e)
             {

@@ -16,8 +16,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -57,9 +55,8 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
-                    if (t != null && GetComponent(t) == null)
-                        AddComponent(t);
+                if (GetComponent(required.m_Type0) == null)
+                    AddComponent(required.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             return c;
@@ -129,11 +126,9 @@ namespace UnityEngine
 
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
         public T GetComponentInParent<T>()
         {
@@ -146,7 +141,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
     }
 
@@ -205,61 +199,34 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A running coroutine: yield null waits a frame, WaitForSeconds waits game time, a yielded
-    /// Coroutine or IEnumerator is waited for.
+    /// A running coroutine: yield null waits a frame, WaitForSeconds waits game time.
     /// </summary>
     public sealed class Coroutine : YieldInstruction
     {
-        readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
-        object _wait;
+        readonly IEnumerator _routine;
         float _resumeAt;
         int _steppedFrame = -1;
         internal bool done;
 
-        internal Coroutine(IEnumerator routine) { _stack.Push(routine); }
+        internal Coroutine(IEnumerator routine) { _routine = routine; }
 
         internal void Advance()
         {
-            if (_steppedFrame == Time.frameCount)
+            if (done || _steppedFrame == Time.frameCount || Time.time < _resumeAt)
                 return;
             _steppedFrame = Time.frameCount;
-            while (!done)
+            try
             {
-                if (_wait is WaitForSeconds && Time.time < _resumeAt)
-                    return;
-                if (_wait is Coroutine && !((Coroutine)_wait).done)
-                    return;
-                _wait = null;
-                IEnumerator top = _stack.Peek();
-                bool moved;
-                try
-                {
-                    moved = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogError(e.ToString());
-                    done = true;
-                    return;
-                }
-                if (!moved)
-                {
-                    _stack.Pop();
-                    done = _stack.Count == 0;
-                    continue;
-                }
-                object yielded = top.Current;
-                if (yielded is IEnumerator)
-                {
-                    _stack.Push((IEnumerator)yielded);
-                    continue;
-                }
-                _wait = yielded;
-                if (yielded is WaitForSeconds)
-                    _resumeAt = Time.time + ((WaitForSeconds)yielded).seconds;
-                if (!(yielded is Coroutine) || !((Coroutine)yielded).done)
-                    return;
+                done = !_routine.MoveNext();
             }
+            catch (Exception e)
+            {
+                Debug.LogError(e.ToString());
+                done = true;
+                return;
+            }
+            if (!done && _routine.Current is WaitForSeconds)
+                _resumeAt = Time.time + ((WaitForSeconds)_routine.Current).seconds;
         }
     }
 }

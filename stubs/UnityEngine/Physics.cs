@@ -90,9 +90,7 @@ namespace UnityEngine
 
         public Collider collider { get; private set; }
         public Vector3 relativeVelocity { get; private set; }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
         public Transform transform { get { return collider.transform; } }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public static class Physics
@@ -110,7 +108,7 @@ namespace UnityEngine
                 if (c.bounds.IntersectRay(ray, out distance) && distance <= maxDistance && (!hit || distance < hitInfo.distance))
                 {
                     hit = true;
-                    hitInfo = new RaycastHit { point = ray.GetPoint(distance), distance = distance, collider = c };
+                    hitInfo = new RaycastHit { point = ray.GetPoint(distance), distance = distance };
                 }
             }
             return hit;

@@ -12,10 +12,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -53,16 +52,12 @@ namespace UnityEngine
     public enum LogType
     {
         Error,
-        Assert,
-        Warning,
-        Log,
-        Exception
+        Log
     }
 
     public static class Debug
     {
         public static void Log(object message) { Write(message, LogType.Log); }
-        public static void LogWarning(object message) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
 
         static void Write(object message, LogType type)
@@ -133,21 +128,13 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { Values[key] = new[] { "string", value }; }
         public static void SetInt(string key, int value) { Values[key] = new[] { "int", value.ToString() }; }
-        public static void SetFloat(string key, float value) { Values[key] = new[] { "float", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture) }; }
 
         public static string GetString(string key) { return GetString(key, string.Empty); }
         public static string GetString(string key, string defaultValue) { return Get(key, "string") ?? defaultValue; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             string v = Get(key, "int");
             return v == null ? defaultValue : int.Parse(v);
-        }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            string v = Get(key, "float");
-            return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
@@ -156,7 +143,6 @@ namespace UnityEngine
     public struct Touch
     {
         public Vector2 position;
-        public int fingerId;
     }
 
     public static class Input
@@ -192,14 +178,6 @@ namespace UnityEngine
                 _buttonsDown.Add(buttonName);
             if (!pressed)
                 _buttons.Remove(buttonName);
-        }
-
-        public static void SetMouseButton(int button, bool pressed) { _mouseButtons[button] = pressed; }
-
-        public static void SetTouches(params Touch[] touches)
-        {
-            _touches.Clear();
-            _touches.AddRange(touches);
         }
 
         internal static void EndFrame() { _buttonsDown.Clear(); }

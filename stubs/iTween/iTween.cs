@@ -10,18 +10,9 @@ public class iTween : MonoBehaviour
     public enum EaseType
     {
         linear,
-        easeInQuad,
-        easeOutQuad,
         easeInOutQuad,
-        easeInCubic,
         easeOutCubic,
-        easeInOutCubic,
-        easeInSine,
-        easeOutSine,
-        easeInOutSine,
-        easeOutElastic,
-        spring,
-        punch
+        easeOutElastic
     }
 
     private enum Kind { Move, Rotate }
@@ -41,9 +32,6 @@ public class iTween : MonoBehaviour
     {
         Hashtable table = new Hashtable();
 
-        if (args.Length % 2 != 0)
-            Debug.LogError("iTween > Hash needs name/value pairs; the last name has no value and is ignored");
-
         for (int i = 0; i + 1 < args.Length; i += 2)
             table[args[i]] = args[i + 1];
 
@@ -56,28 +44,8 @@ public class iTween : MonoBehaviour
     /// </summary>
     public static void MoveTo(GameObject target, Hashtable args)
     {
-        if (target == null)
-        {
-            Debug.LogError("iTween > MoveTo: no target object");
-            return;
-        }
-
         object position = Get(args, "position");
-        Vector3 destination;
-
-        if (position is Vector3)
-        {
-            destination = (Vector3)position;
-        }
-        else if (position is Transform && (Transform)position != null)
-        {
-            destination = ((Transform)position).position;
-        }
-        else
-        {
-            Debug.LogError("iTween > MoveTo: \"position\" must be a Vector3 or a Transform");
-            return;
-        }
+        Vector3 destination = position is Vector3 ? (Vector3)position : ((Transform)position).position;
 
         Launch(target, Kind.Move, target.transform.position, destination, args);
     }
@@ -88,12 +56,6 @@ public class iTween : MonoBehaviour
     /// </summary>
     public static void RotateTo(GameObject target, Hashtable args)
     {
-        if (target == null)
-        {
-            Debug.LogError("iTween > RotateTo: no target object");
-            return;
-        }
-
         Vector3 from = target.transform.eulerAngles;
         Vector3 to = new Vector3(
             GetFloat(args, "x", from.x),
@@ -168,40 +130,20 @@ public class iTween : MonoBehaviour
     }
 
     /// <summary>
-    /// Maps linear progress t (0..1) to eased progress; 0 gives 0 and 1 gives 1. The elastic,
-    /// spring and punch curves pass beyond 1 on the way and settle on it.
+    /// Maps linear progress t (0..1) to eased progress; 0 gives 0 and 1 gives 1. The elastic
+    /// curve passes beyond 1 on the way and settles on it.
     /// </summary>
     private static float Ease(EaseType type, float t)
     {
         switch (type)
         {
-            case EaseType.easeInQuad:
-                return t * t;
-            case EaseType.easeOutQuad:
-                return 1f - (1f - t) * (1f - t);
             case EaseType.easeInOutQuad:
                 return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-            case EaseType.easeInCubic:
-                return t * t * t;
             case EaseType.easeOutCubic:
                 return 1f - (1f - t) * (1f - t) * (1f - t);
-            case EaseType.easeInOutCubic:
-                return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
-            case EaseType.easeInSine:
-                return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-            case EaseType.easeOutSine:
-                return Mathf.Sin(t * Mathf.PI / 2f);
-            case EaseType.easeInOutSine:
-                return (1f - Mathf.Cos(t * Mathf.PI)) / 2f;
             case EaseType.easeOutElastic:
                 // Damped oscillation around the end value.
                 return 1f - Mathf.Pow(1f - t, 3f) * Mathf.Cos(t * 3f * Mathf.PI);
-            case EaseType.spring:
-                // One overshoot, then settling.
-                return 1f - (1f - t) * (1f - t) * Mathf.Cos(t * 2.5f * Mathf.PI);
-            case EaseType.punch:
-                // A fading shake around the straight path.
-                return t + 0.3f * (1f - t) * Mathf.Sin(t * 4f * Mathf.PI);
             default:
                 return t;
         }
