@@ -96,6 +96,14 @@ public static class Commands
             foreach (ToggleObject screen in ui.Screens)
                 if (screen.toggled)
                     Console.WriteLine(ui.name + " screen: " + screen.screenType);
+        if (Camera.main != null)
+            Console.WriteLine("main camera: " + Camera.main.name + " euler " + Camera.main.transform.eulerAngles);
+        foreach (UILabel label in Object.FindObjectsOfType<UILabel>())
+            if (!string.IsNullOrEmpty(label.text))
+                Console.WriteLine("label " + label.name + ": \"" + label.text + "\"");
+        foreach (UIProgressBar bar in Object.FindObjectsOfType<UIProgressBar>())
+            Console.WriteLine("bar " + bar.name + ": " + bar.value.ToString("F2", CultureInfo.InvariantCulture));
+        Console.WriteLine("lighting: ambient " + RenderSettings.ambientSkyColor + ", fog " + RenderSettings.fogColor);
         GameUI hud = game.uiManager;
         Console.WriteLine("hud: health " + hud.healthLabel.text + ", timer " + hud.timerLabel.text + ", speed " + hud.speedLabel.text
             + ", distance " + hud.distanceLabel.text + ", fail reason \"" + hud.failReasonLabel.text + "\", description \""

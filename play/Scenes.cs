@@ -64,7 +64,8 @@ public static class Scenes
         root.ui = ui;
         root.game = Obj("GameManager", r).AddComponent<GameManager>();
         root.game.uiManager = ui;
-        menu.uiManager = BuildMenuUI(r);
+        // Under its state, so that leaving the menu hides it.
+        menu.uiManager = BuildMenuUI(menu.transform);
 
         var keeper = Obj("SpawnKeeper", r).AddComponent<SpawnKeeper>();
         var driver = Obj("Driver", prefabs);
@@ -145,9 +146,10 @@ public static class Scenes
         return ui;
     }
 
-    static MenuUI BuildMenuUI(Transform r)
+    /// <summary>Screens: the showroom's buttons on 7 Showroom, the upgrade's on 8 PurchaseConfirmScreen.</summary>
+    static MenuUI BuildMenuUI(Transform parent)
     {
-        GameObject uiObject = Obj("MenuUI", r);
+        GameObject uiObject = Obj("MenuUI", parent);
         var ui = uiObject.AddComponent<MenuUI>();
         ToggleUIObjectsEnum[] order =
         {
@@ -159,6 +161,10 @@ public static class Scenes
         ui.Screens = new ToggleObject[order.Length];
         for (int i = 0; i < order.Length; i++)
             ui.Screens[i] = Screen(order[i], uiObject.transform);
+        Transform showroom = ui.Screens[7].stateOn.transform;
+        Obj("Next", showroom).AddComponent<SelectShowObject>();
+        Obj("Previous", showroom).AddComponent<SelectShowObject>().previous = true;
+        Obj("PurchaseUpgrade", ui.Screens[8].stateOn.transform).AddComponent<PurchaseUpgrade>();
         return ui;
     }
 
@@ -209,10 +215,7 @@ public static class Scenes
         GameObject damageBar = Obj("DamageBar");
         damageBar.AddComponent<UIProgressBar>();
         damageBar.AddComponent<DamageProgressBarBehavior>().maxDamageValue = 100;
-        Obj("Next").AddComponent<SelectShowObject>();
-        Obj("Previous").AddComponent<SelectShowObject>().previous = true;
         Obj("PlayButton").AddComponent<PlayButtonBehavior>().rotation = 90;
-        Obj("PurchaseUpgrade").AddComponent<PurchaseUpgrade>();
         Bound("MoneyLabel", null, PlayerPrefsExt.PrefKeys.totalPlayerScore, "{0}");
         Bound("CarNameLabel", null, PlayerPrefsExt.PrefKeys.carName, "{0}");
     }

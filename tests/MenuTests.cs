@@ -38,6 +38,7 @@ public class MenuTests : GameTest
         Assert.Equal(("MenuState", 1), (State, Application.loadedLevel));
         Assert.Equal(ToggleUIObjectsEnum.StartScreen, Screen(Menu));
         Assert.Equal(new[] { false, false, false }, CarsShown());
+        Assert.Throws<System.ArgumentException>(() => Click("Next"));
         Assert.Equal("700", Text("MoneyLabel"));
         AssertNoErrors();
     }
@@ -49,6 +50,7 @@ public class MenuTests : GameTest
     {
         Start(intro: true);
         Assert.Equal(("GameState", 199), (State, Level));
+        Assert.Null(Object.FindObjectOfType<MenuUI>());
         if (skip)
             SkipCutscene();
         else
@@ -155,6 +157,7 @@ public class MenuTests : GameTest
         Assert.Equal(("2", "1440"), (Pref(K.selectedCarLevel), Pref(K.selectedCarUpgradeCost)));
         Call("MenuState", "PurchaseUpgrade");
         Assert.Equal(("2360", "3", "1728"), (Pref(K.totalPlayerScore), Pref(K.selectedCarLevel), Pref(K.selectedCarUpgradeCost)));
+        Call("MenuState", "OnUpgradePress");
         Click("PurchaseUpgrade");
         Assert.Equal("632", Pref(K.totalPlayerScore));
         AssertNoErrors();
