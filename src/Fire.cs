@@ -44,9 +44,7 @@ public class Fire : MonoBehaviour
 
             Debug.Log("Fire > " + name + " extinguished");
 
-            var ev = ExtinguishCompleteEvent;
-            if (ev != null)
-                ev(transform);
+            ExtinguishCompleteEvent(transform);
         }
     }
 }

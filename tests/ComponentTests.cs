@@ -17,13 +17,7 @@ public class ComponentTests : GameTest
 
     static (bool, bool) Switches { get { return (VirtualInput.GetButton(VirtualInput.Button.Siren), VirtualInput.GetButton(VirtualInput.Button.FirstPersonView)); } }
 
-    static T Add<T>(string name, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        if (parent != null)
-            go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
+    static T Add<T>(string name, Transform parent = null) where T : Component { return Build.Obj(name, parent).AddComponent<T>(); }
 
     /// <summary>In level 0, from its briefing to Freeride with the keyboard.</summary>
     static void Drive(bool steerArrows)
@@ -205,8 +199,7 @@ public class ComponentTests : GameTest
         prefabs.gameObject.SetActive(false);
         var snow = Add<Weather>("Snow", prefabs);
         snow.type = WeatherType.Snow;
-        snow.effect = new GameObject("SnowEffect");
-        snow.effect.transform.SetParent(snow.transform, false);
+        snow.effect = Build.Obj("SnowEffect", snow.transform);
         snow.effect.SetActive(false);
         manager.weathers = new[] { Add<Weather>("Clear", prefabs), snow };
         manager.SetWeather(WeatherType.Snow);

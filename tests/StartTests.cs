@@ -11,17 +11,7 @@ public class StartTests : GameTest
     {
         Scenes.Register();
         EngineHost.Start();
-        TextWriter console = Console.Out;
-        Console.SetOut(TextWriter.Null);
-        try
-        {
-            foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "example.txt")))
-                Commands.Run(line);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        Run(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "example.txt")));
         Assert.Equal(CourseStatus.complete, SaveLoader.LoadLevelStatus(199));
         Assert.Equal(CourseStatus.complete, SaveLoader.LoadLevelStatus(0));
         Assert.Equal("Success", LevelState);
@@ -34,22 +24,30 @@ public class StartTests : GameTest
     public void ShowPrintsTheMainCameraLabelsBarsAndLighting()
     {
         Start();
-        Commands.Call("MenuState", "ShowShowroom");
+        Call("MenuState", "ShowShowroom");
         Wait(0.1f);
+        string shown = Run("show");
+        Assert.Contains("main camera: Main Camera euler (0.0, 0.0, 0.0)\n", shown);
+        Assert.Contains("label SpeedLabel: \"180 km/h\"\n", shown);
+        Assert.Contains("bar SpeedBar: 0.60\n", shown);
+        Assert.Contains("lighting: ambient " + RenderSettings.ambientSkyColor + ", fog " + RenderSettings.fogColor + "\n", shown);
+    }
+
+    /// <summary>Runs the lines as the start program does and returns what they print.</summary>
+    static string Run(params string[] lines)
+    {
         TextWriter console = Console.Out;
-        var shown = new StringWriter();
-        Console.SetOut(shown);
+        var output = new StringWriter();
+        Console.SetOut(output);
         try
         {
-            Commands.Run("show");
+            foreach (string line in lines)
+                Commands.Run(line);
         }
         finally
         {
             Console.SetOut(console);
         }
-        Assert.Contains("main camera: Main Camera euler (0.0, 0.0, 0.0)\n", shown.ToString());
-        Assert.Contains("label SpeedLabel: \"180 km/h\"\n", shown.ToString());
-        Assert.Contains("bar SpeedBar: 0.60\n", shown.ToString());
-        Assert.Contains("lighting: ambient " + RenderSettings.ambientSkyColor + ", fog " + RenderSettings.fogColor + "\n", shown.ToString());
+        return output.ToString();
     }
 }

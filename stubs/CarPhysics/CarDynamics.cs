@@ -30,11 +30,6 @@ public class CarDynamics : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (_body == null)
-            _body = GetComponent<Rigidbody>();
-        if (_body == null)
-            return;
-
         float throttle = 0f;
         float brake = 0f;
         float steer = 0f;
