@@ -45,14 +45,6 @@ public static class Levels
         };
     }
 
-    public static LevelIn Find(LevelInController controller, int id)
-    {
-        foreach (LevelIn level in controller.levels)
-            if (level.info.id == id)
-                return level;
-        return null;
-    }
-
     static LevelIn Level(SpawnKeeper keeper, int id, string name, WeatherType weather, DifficultType difficult, Transform target, Transform cutscene, params SpawnType[] answers)
     {
         return new LevelIn

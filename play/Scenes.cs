@@ -8,7 +8,7 @@ using static Build;
 /// </summary>
 public static class Scenes
 {
-    public static readonly SpawnType[] Vehicles =
+    static readonly SpawnType[] Vehicles =
     {
         SpawnType.ManagerCar, SpawnType.SecurityCar, SpawnType.FireCar, SpawnType.AmbulanceCar,
         SpawnType.PlaneMover, SpawnType.PeopleMover, SpawnType.Bus

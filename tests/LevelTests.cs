@@ -274,7 +274,7 @@ public class LevelTests : GameTest
         Start();
         if (opened >= 0)
             SaveLoader.SaveLevelStatus(opened, CourseStatus.opened);
-        Levels.Find(Object.FindObjectOfType<LevelInController>(), 1).info.scene = scene;
+        Object.FindObjectOfType<LevelInController>().levels[1].info.scene = scene;
         EngineHost.RegisterScene(4, Scenes.BuildCity);
         Briefing(level);
         Call("GameState", "OnNextLevel");

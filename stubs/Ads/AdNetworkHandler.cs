@@ -1,8 +1,8 @@
 // Stand-in for the ad network's adapter (outside library): the provider AdsManager drives through
-// Scripts.Ads.IAdHandler. Initialize keeps the setup info, CacheAds marks the ads loaded, and the
+// Scripts.Ads.IAdHandler. Initialize keeps the setup info, CacheAds only logs, and the
 // Show calls "play" an ad for a time on the engine's frame loop (see AdNetworkPlayer): a rewarded
 // video of info.videoLength seconds raises AdRequestSuccess when it has played to its end, and
-// AdRequestFail at once when it cannot be shown; the interstitials (a third of that length) reward
+// AdRequestFail at once while another ad plays; the interstitials (a third of that length) reward
 // nothing. Nothing is shown on screen; each show is logged.
 using Scripts.Ads;
 using UnityEngine;
@@ -10,36 +10,21 @@ using UnityEngine;
 public class AdNetworkHandler : AdNotifier, IAdHandler
 {
     private AdSetupInfo _info;
-    private bool _cached;
     private AdNetworkPlayer _player;
 
     public void Initialize(AdSetupInfo info)
     {
-        if (info == null)
-        {
-            Debug.LogError("AdNetworkHandler > Initialize: no setup info");
-            return;
-        }
-
         _info = info;
         Debug.Log("AdNetworkHandler > initialized, app key " + info.appKey);
     }
 
     public void CacheAds()
     {
-        _cached = true;
         Debug.Log("AdNetworkHandler > ads cached");
     }
 
     public void ShowVideoAds()
     {
-        if (!_cached)
-        {
-            Debug.Log("AdNetworkHandler > video ad failed: ads are not cached");
-            AdRequestFail();
-            return;
-        }
-
         if (IsPlaying)
         {
             Debug.Log("AdNetworkHandler > video ad failed: an ad is already playing");
@@ -89,12 +74,6 @@ public class AdNetworkHandler : AdNotifier, IAdHandler
 
     private void ShowInterstitial(string placement)
     {
-        if (!_cached)
-        {
-            Debug.Log("AdNetworkHandler > " + placement + " ad not shown: ads are not cached");
-            return;
-        }
-
         if (IsPlaying)
         {
             Debug.Log("AdNetworkHandler > " + placement + " ad not shown: an ad is already playing");

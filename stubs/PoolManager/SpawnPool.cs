@@ -19,12 +19,6 @@ namespace PathologicalGames
 
         public Transform Spawn(Transform prefab)
         {
-            if (prefab == null)
-            {
-                Debug.LogError("SpawnPool " + poolName + " > Spawn: no prefab");
-                return null;
-            }
-
             GameObject go = Object.Instantiate<GameObject>(prefab.gameObject);
             Transform instance = go.transform;
             instance.parent = transform;
