@@ -9,11 +9,13 @@ public class Drivetrain : MonoBehaviour
 
     private Rigidbody _body;
 
+    void Awake()
+    {
+        _body = GetComponent<Rigidbody>();
+    }
+
     void FixedUpdate()
     {
-        if (_body == null)
-            _body = GetComponent<Rigidbody>();
-
-        velo = _body != null ? Vector3.Dot(_body.velocity, transform.forward) : 0f;
+        velo = Vector3.Dot(_body.velocity, transform.forward);
     }
 }
