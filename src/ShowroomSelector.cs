@@ -38,6 +38,7 @@ public class ShowroomSelector : MonoBehaviour
 			_collection[i] = this.transform.GetChild(i);
 			_collection[i].gameObject.SetActive(false);
 		}
+		_previousObject = null;
 		_selectedObjectIndex = 0;
         SetSelectedObject();
     }
@@ -48,6 +49,7 @@ public class ShowroomSelector : MonoBehaviour
         {            
             this.transform.GetChild(i).gameObject.SetActive(false);
         }        
+        _previousObject = null;
     }
 
 	// Update is called once per frame

@@ -140,6 +140,22 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void LeavingTheShowroomMidSlideBringsTheFirstCarBackToCentre()
+    {
+        Start();
+        Call("MenuState", "ShowShowroom");
+        Click("Next");
+        Wait(0.04f);
+        Call("MenuState", "StartScreen");
+        Wait(0.5f);
+        Call("MenuState", "ShowShowroom");
+        Wait(2);
+        Transform showroom = Object.FindObjectOfType<ShowroomSelector>().transform;
+        Assert.Equal(0, Vector3.Distance(showroom.position, showroom.GetChild(0).position), 2);
+        AssertNoErrors();
+    }
+
+    [Fact]
     public void UpgradeTakesTheCostAndRaisesTheSavedLevel()
     {
         PlayerPrefs.SetString("totalPlayerScore", "5000");
