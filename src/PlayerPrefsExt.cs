@@ -50,8 +50,8 @@ public class PlayerPrefsExt
         PlayerPrefsExt.PrefKeys[] 	keyValues	= ( PlayerPrefsExt.PrefKeys[] ) Enum.GetValues( typeof( PlayerPrefsExt.PrefKeys ) );
         string                 printValues = "PlayerPrefsExt > loading prefs\n";
 
-        // Keys with no saved entry are cached as empty strings, so after loading every Get finds a
-        // value and never falls back to its default.
+        // Keys with no saved entry are cached as empty strings, which the getters read as their
+        // default.
         values = new Dictionary<PrefKeys, string>();
         for ( int i = 0; i < keys.Length; i++ )
         {
@@ -141,7 +141,7 @@ public class PlayerPrefsExt
     {
         string data = defaultValue.ToString(); 
         if (values.TryGetValue(key, out data))
-        { return string.IsNullOrEmpty( data ) ? 0 : int.Parse( data ); }
+        { return string.IsNullOrEmpty( data ) ? defaultValue : int.Parse( data ); }
         else
         {
             SetInt(key, defaultValue);
@@ -154,9 +154,8 @@ public class PlayerPrefsExt
         string          data            = string.Empty;
         if ( values.TryGetValue( key, out data ) )
         {
-            // Splitting an empty string gives one empty element, so a key loaded as empty produces
-            // a one-element array.
-            string[] info                  = data.Split( ArraySeparator );
+            // A key loaded as empty gives an empty array.
+            string[] info                  = data.Length > 0 ? data.Split( ArraySeparator ) : new string[0];
             int            arrayLength     = info.Length;
             T[]            array           = new T[arrayLength];
             for( int i = 0; i < arrayLength; i++ )
@@ -172,7 +171,7 @@ public class PlayerPrefsExt
 		string          data            = string.Empty;
 		if ( values.TryGetValue( key, out data ) )
 		{
-			string[] info                  = data.Split( ArraySeparator );
+			string[] info                  = data.Length > 0 ? data.Split( ArraySeparator ) : new string[0];
 			int            arrayLength     = info.Length;
 			T[]            array           = new T[arrayLength];
 			for( int i = 0; i < arrayLength; i++ )
@@ -207,7 +206,7 @@ public class PlayerPrefsExt
 	{
 		string data = string.Empty;
 		if ( values.TryGetValue( key, out data ) )
-		{ return  float.Parse( data ); }
+		{ return string.IsNullOrEmpty( data ) ? defaultValue : float.Parse( data ); }
 		else
 		{
 			SetFloat(key, defaultValue);
@@ -219,7 +218,7 @@ public class PlayerPrefsExt
 	{
 		string data = string.Empty;
 		if ( values.TryGetValue( key, out data ) )
-		{ return  long.Parse( data ); }
+		{ return string.IsNullOrEmpty( data ) ? defaultValue : long.Parse( data ); }
 		else
 		{
 			SetLong(key, defaultValue);
@@ -231,7 +230,7 @@ public class PlayerPrefsExt
     {
         string data = string.Empty;
         if ( values.TryGetValue( key, out data ) )
-        { return (T)Convert.ChangeType( data, typeof( T ) ); }
+        { return string.IsNullOrEmpty( data ) ? defaultValue : (T)Convert.ChangeType( data, typeof( T ) ); }
         else
         {
             Set( key, defaultValue );

@@ -261,6 +261,11 @@ public class ComponentTests : GameTest
         Assert.Equal(new[] { WeatherType.Rain, WeatherType.Fog }, PlayerPrefsExt.GetEnumArray<WeatherType>(K.level));
         Assert.Equal(new[] { 4, 5 }, PlayerPrefsExt.GetArray<int>(K.trafficOutlaw));
         Assert.Equal((2, 1), (PlayerPrefsExt.Get("Patrol", 1), PlayerPrefsExt.Get("Tow", 1)));
+        // Keys never saved are loaded as empty and read as their defaults.
+        Assert.Equal((7, 1.5f, 9L, 4, true), (PlayerPrefsExt.GetInt(K.missionPoints, 7), PlayerPrefsExt.GetFloat(K.timeSpent, 1.5f),
+            PlayerPrefsExt.GetLong(K.totalScorePoints, 9), PlayerPrefsExt.Get(K.selectedCarLevel, 4), PlayerPrefsExt.Get(K.firstStart, true)));
+        Assert.Empty(PlayerPrefsExt.GetArray<int>(K.pedestriansHit));
+        Assert.Empty(PlayerPrefsExt.GetEnumArray<WeatherType>(K.carName));
     }
 
     [Fact]
