@@ -24,9 +24,13 @@ public class TouchJoystick : MonoBehaviour
 	{
 		if (thumbDrag)
 		{
-			// A touch id out of range, such as the mouse's negative id, makes it follow the mouse
-			// position.
-			var mousePos = GetRelativeMousePosition(touchID < 0 || touchID >= Input.touchCount ? (Vector2)Input.mousePosition : Input.GetTouch(touchID).position);
+			// A touch id that no current touch has, such as the mouse's negative id, makes it follow
+			// the mouse position.
+			Vector2 screenPos = Input.mousePosition;
+			for (int i = 0; i < Input.touchCount; i++)
+				if (Input.GetTouch(i).fingerId == touchID)
+					screenPos = Input.GetTouch(i).position;
+			var mousePos = GetRelativeMousePosition(screenPos);
 
 			var len = mousePos.magnitude;
 

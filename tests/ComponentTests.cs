@@ -141,6 +141,12 @@ public class ComponentTests : GameTest
         joystick.OnThumbRelease();
         EngineHost.Frame();
         Assert.Equal((Vector2.zero, Vector3.zero), (joystick.axis, joystick.thumb.transform.localPosition));
+        // The second finger holds the thumb and the first is lifted: it follows its own finger.
+        UICamera.currentTouchID = 1;
+        joystick.OnThumbPress();
+        Input.SetTouches(new Touch { fingerId = 1, position = centre + new Vector3(0, 25, 0) });
+        EngineHost.Frame();
+        Assert.Equal(new Vector2(0, 0.5f), joystick.axis);
     }
 
     [Fact]

@@ -142,6 +142,7 @@ namespace UnityEngine
 
     public struct Touch
     {
+        public int fingerId;
         public Vector2 position;
     }
 
@@ -179,6 +180,8 @@ namespace UnityEngine
             if (!pressed)
                 _buttons.Remove(buttonName);
         }
+
+        public static void SetTouches(params Touch[] touches) { _touches.Clear(); _touches.AddRange(touches); }
 
         internal static void EndFrame() { _buttonsDown.Clear(); }
 
