@@ -22,6 +22,11 @@ public class BindPrefString : MonoBehaviour
 		UpdateText();
 	}
 
+	void OnDestroy()
+	{
+		PlayerPrefsExt.onPrefChanged -= HandleonPrefChanged;
+	}
+
 	void HandleonPrefChanged (PlayerPrefsExt.PrefKeys key, string newValue)
 	{
 		if (key == bindedKey)

@@ -223,6 +223,10 @@ public class MenuTests : GameTest
         (bound.bindedKey, bound.textFormat) = (K.totalPlayerScore, "");
         Wait(0.1f);
         Assert.Equal("Money: 700", label.text);
+        Object.Destroy(label.gameObject);
+        Wait(0.1f);
+        PlayerPrefsExt.SetInt(K.totalPlayerScore, 800);
+        Assert.Equal("Money: 700", label.text);
     }
 
     [Fact]

@@ -1,8 +1,8 @@
 // Stand-in for the part of the Unity player that its API does not show: the list of scenes (each
 // built by code, as no scene files exist), loading scene 0, and the frame loop with a fixed frame
 // time. A frame runs Start of newly enabled behaviours, FixedUpdate and the physics step, Update,
-// coroutines, LateUpdate, then the deferred destroys and a requested scene load. The start program
-// and the tests call it.
+// coroutines, LateUpdate, then the deferred destroys (OnDisable, OnDestroy) and a requested scene
+// load. The start program and the tests call it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -269,6 +269,8 @@ namespace UnityEngine
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null)
             {
+                if (mb.awoken)
+                    Send(mb, "OnDestroy");
                 mb.StopAllCoroutines();
                 _behaviours.Remove(mb);
             }
