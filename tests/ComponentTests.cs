@@ -99,6 +99,11 @@ public class ComponentTests : GameTest
         buttons["Backward"].SendMessage("OnPress", false);
         EngineHost.Frame();
         Assert.Equal((-1f, -1f), Axes);
+        // Without tilt buttons the steering buttons still set their axis.
+        (controller.forwardButton, controller.backwardButton) = (null, null);
+        buttons["Left"].SendMessage("OnPress", false);
+        EngineHost.Frame();
+        Assert.Equal((-1f, 0f), Axes);
     }
 
     [Fact]
