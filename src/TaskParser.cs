@@ -14,9 +14,10 @@ public class TaskParser
 {
 	public Course Parse(TextAsset doc)
 	{
-		// Carriage returns, newlines and tabs are stripped everywhere, so text "Line\nTwo" inside
-		// an element or attribute becomes "LineTwo".
-		Course course = Course.FromXmlString(doc.text.Replace("\r", string.Empty).Replace("\n", string.Empty).Replace("\t", string.Empty));
+		// Carriage returns and newlines are stripped everywhere, so text "Line\nTwo" inside an
+		// element or attribute becomes "LineTwo"; tabs become spaces, so attributes on tab-indented
+		// lines stay apart.
+		Course course = Course.FromXmlString(doc.text.Replace("\r", string.Empty).Replace("\n", string.Empty).Replace("\t", " "));
 
 		return course;
 	}

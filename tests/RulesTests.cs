@@ -67,6 +67,7 @@ public class RulesTests : GameTest
         Assert.Equal("Rain", course.weather.type);
         Task task = Assert.Single(course.tasks);
         Assert.Equal((2, "reach", 20, "Truck", true, "LineTwo"), (task.id, task.objective, task.damageLimit, task.vehicle, task.lostCargo, task.description));
+        Assert.Equal(4, new TaskParser().Parse(new TextAsset("<tasksystem\n\tid=\"4\"\n\tname=\"Tow\"/>")).id);
     }
 
     [Fact]
