@@ -289,6 +289,7 @@ public class BackupRide : LevelState
         var time = PlayerPrefsExt.GetFloat(PlayerPrefsExt.PrefKeys.timeSpent);
         PlayerPrefsExt.SetFloat(PlayerPrefsExt.PrefKeys.timeSpent, time + _backupRideTimer.GetCurrentTime);
         _timeUp = false;
+        ScoreController.instance.scoreIncEvent -= OnCheckpointReached;
         StopPlayerOutlaw();
     }
 }

@@ -288,10 +288,11 @@ public class DrivingAway : LevelState
     }
     
     /// <summary>
-    /// Dispose only hides the outlaw warning and counter.
+    /// Dispose leaves the score event and hides the outlaw warning and counter.
     /// </summary>
     protected override void Dispose()
     {
+        ScoreController.instance.scoreIncEvent -= OnCheckpointReached;
         StopPlayerOutlaw();
     }
 }

@@ -207,9 +207,10 @@ public class Investigation: LevelState
 
 	protected override void Dispose ()
 	{
-		// Clears the flag first and then removes all markers and the description panel before the
-		// next state takes over.
+		// Clears the flag and leaves the score event first, then removes all markers and the
+		// description panel before the next state takes over.
 		_backupSelected = false;
+		ScoreController.instance.scoreIncEvent -= OnBackupSelected;
 
 		for (int i = 0; i < _markers.Count; i++)
 		{
