@@ -75,6 +75,7 @@ public abstract class Destroyable : MonoBehaviour
                 spawnedEffect.rotation = transform.rotation;
                 var pos = spawnedEffect.position;
                 pos.Set(spawnedEffect.localPosition.x, spawnedEffect.position.y + GetComponent<Collider>().bounds.size.y * 2.0f, spawnedEffect.localPosition.z);
+                spawnedEffect.position = pos;
             }
         }
     }

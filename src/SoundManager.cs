@@ -24,10 +24,14 @@ public class SoundManager : MonoBehaviour
     {
         isMusicOn = PlayerPrefsExt.GetBool( PlayerPrefsExt.PrefKeys.Music, true );
         Debug.Log("SoundManager > music is " + isMusicOn);
-        // Subscribes to the static event; nothing here unsubscribes, so the static event keeps
-        // this handler after the object is destroyed.
+        // Subscribes to the static event until the object is destroyed.
         PlayerPrefsExt.onPrefChanged += HandleonPrefChanged;
         UpdateMusicState();
+    }
+
+    private void OnDestroy()
+    {
+        PlayerPrefsExt.onPrefChanged -= HandleonPrefChanged;
     }
 
     private void HandleonPrefChanged(PlayerPrefsExt.PrefKeys key, string newValue)

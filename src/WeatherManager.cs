@@ -25,8 +25,8 @@ public class WeatherManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// Each call instantiates a new weather object without removing the previous one; with
-    /// duplicate types the last match wins.
+    /// Each call instantiates a new weather object in place of the previous one; with duplicate
+    /// types the last match wins.
     /// </summary>
     public void SetWeather(WeatherType type)
     {
@@ -34,6 +34,8 @@ public class WeatherManager : MonoBehaviour
         {
             if (weather.type == type)
             {
+                if (this._weatherObject != null)
+                    GameObject.Destroy(this._weatherObject);
                 this._weatherObject = GameObject.Instantiate(weather.gameObject) as GameObject;
                 this._weatherObject.transform.parent = this.transform;
                 this._currentWeather = this._weatherObject.GetComponent<Weather>();
