@@ -6,8 +6,8 @@ public class Chase: LevelState
 	private Timer _minigameTimer;
 	private bool _timeUp;
 
-	private List<Transform> _runAwayTragets;
-	private List<Transform> _catchedTragets;
+	private List<Transform> _runawayTargets;
+	private List<Transform> _caughtTargets;
 
 	/// <summary>
 	/// 200-second chase; it fails when time runs out or no runner exists, and succeeds when every
@@ -16,7 +16,7 @@ public class Chase: LevelState
 	public Chase(GameManager input)
 	{
 		SetUpMinigameTimer (200f);
-		SetUpRunawayTragets (input);
+		SetUpRunawayTargets (input);
 	}
 
 	public override void Init ()
@@ -35,7 +35,7 @@ public class Chase: LevelState
 		}
 
 		// A target with no active runner fails at once rather than counting as caught.
-		if (_runAwayTragets.Count == 0) 
+		if (_runawayTargets.Count == 0) 
 		{
 			LevelState s = new Failure (input);
 			s.Init();
@@ -45,7 +45,7 @@ public class Chase: LevelState
 
 		// Caught runners are destroyed but stay in the runner list, so the two counts can be
 		// compared.
-		if (_catchedTragets.Count == _runAwayTragets.Count) 
+		if (_caughtTargets.Count == _runawayTargets.Count) 
 		{
 			LevelState s = new Success (input);
 			s.Init();
@@ -69,10 +69,10 @@ public class Chase: LevelState
 		return this;
 	}
 		                    
-	private void SetUpRunawayTragets(GameManager input)
+	private void SetUpRunawayTargets(GameManager input)
 	{
-		_catchedTragets = new List<Transform> ();
-		_runAwayTragets = new List<Transform> ();
+		_caughtTargets = new List<Transform> ();
+		_runawayTargets = new List<Transform> ();
 
 		for (int i = 0; i < input.target.childCount; i++) 
 		{
@@ -86,7 +86,7 @@ public class Chase: LevelState
 				child.GetComponent<AstarAI>().enabled = true;
 				child.GetComponent<Destroyable>().DestroyEvent += OnRunnerCollected;
 
-				_runAwayTragets.Add(child);
+				_runawayTargets.Add(child);
 			}
 		}
 	}
@@ -108,7 +108,7 @@ public class Chase: LevelState
 
 	private void OnRunnerCollected(Transform runner)
 	{
-		_catchedTragets.Add (runner);
+		_caughtTargets.Add (runner);
 		GameObject.Destroy (runner.gameObject);
 	}
 

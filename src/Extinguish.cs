@@ -119,9 +119,9 @@ public class Extinguish : LevelState
 
     private void SetUpFires(GameManager input)
     {
-        // FindFiersTransform always returns a list. If it is empty, the next update goes straight
+        // FindFiresTransform always returns a list. If it is empty, the next update goes straight
         // to Success.
-        _fireSpots = FindFiersTransform(input.target);
+        _fireSpots = FindFiresTransform(input.target);
         if (_fireSpots != null)
         {
             Debug.Log("Clues have: " + _fireSpots.Count);
@@ -137,7 +137,7 @@ public class Extinguish : LevelState
     /// Depth-first search: a child with Fire is added and its own children are not searched, while
     /// children without Fire are searched further.
     /// </summary>
-    private List<Transform> FindFiersTransform(Transform parent)
+    private List<Transform> FindFiresTransform(Transform parent)
     {
         List<Transform> fireSpots = new List<Transform>();
         for (int i = 0; i < parent.childCount; i++)
@@ -149,7 +149,7 @@ public class Extinguish : LevelState
             }
             else if(child.childCount > 0)
             {
-                fireSpots.AddRange(FindFiersTransform(child));
+                fireSpots.AddRange(FindFiresTransform(child));
             }
         }
         return fireSpots;

@@ -71,22 +71,22 @@ public class InvestigationCutscene: LevelState
 		var lookPoint = input.target;
 		var doorLeftFront = input.player.GetComponent<Truck> ().driverDoor.position;
 		// The right-side door point is taken 1.5 units to the right of the truck's position.
-		var doorRidthFront = input.player.position;
-		doorRidthFront += input.player.right * 1.5f;
+		var doorRightFront = input.player.position;
+		doorRightFront += input.player.right * 1.5f;
 
 		float leftFrontDistance = Vector3.Distance(doorLeftFront, lookPoint.position);
-		float ridthFrontDistance = Vector3.Distance(doorRidthFront, lookPoint.position);
+		float rightFrontDistance = Vector3.Distance(doorRightFront, lookPoint.position);
 
 		// The character starts at whichever door is closer to the target, and the camera is framed
 		// on that side; on a tie the right side is used.
-		if(ridthFrontDistance > leftFrontDistance)
+		if(rightFrontDistance > leftFrontDistance)
 		{
 			startPoint = doorLeftFront;
 			Camera.main.transform.parent.GetComponent<GoatCamera>().mode = GoatCameraMode.ThirdPersonCloseLeft;
 		}
 		else
 		{
-			startPoint = doorRidthFront;
+			startPoint = doorRightFront;
 			Camera.main.transform.parent.GetComponent<GoatCamera>().mode = GoatCameraMode.ThirdPersonCloseRight;
 		}
 

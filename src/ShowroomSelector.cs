@@ -55,12 +55,12 @@ public class ShowroomSelector : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-        UpdateCurrentObjectPoistion();
+        UpdatePreviousObjectPosition();
 
-        UpdateSelectedObjectPoistion();  
+        UpdateSelectedObjectPosition();  
 	}
 
-    private void UpdateCurrentObjectPoistion()
+    private void UpdatePreviousObjectPosition()
     {
         // The outgoing car keeps sliding until no camera renders it, then it is hidden and
         // released.
@@ -87,7 +87,7 @@ public class ShowroomSelector : MonoBehaviour
         }
     }
 
-    private void UpdateSelectedObjectPoistion()
+    private void UpdateSelectedObjectPosition()
     {
         if (_selectedObject)
         {

@@ -70,7 +70,7 @@ public class SoundManager : MonoBehaviour
         if (GetComponent<AudioSource>().isPlaying)
             return;
 
-        RamdomPlay(duringGame);
+        RandomPlay(duringGame);
     }
 
     public void PlayStartGameRandom()
@@ -126,7 +126,7 @@ public class SoundManager : MonoBehaviour
         if (GetComponent<AudioSource>().isPlaying)
             return;
 
-        RamdomPlay(duringGame);
+        RandomPlay(duringGame);
     }
 
     public bool isMusicEnabled
@@ -154,7 +154,7 @@ public class SoundManager : MonoBehaviour
         GetComponent<AudioSource>().Play((ulong)1);
     }
     
-    private void RamdomPlay(AudioClip[] playlist)
+    private void RandomPlay(AudioClip[] playlist)
     {
         // Random.Range with ints excludes the upper bound, so the index stays in range; an empty
         // playlist throws.
