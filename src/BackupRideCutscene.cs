@@ -116,21 +116,21 @@ public class BackupRideCutscene : LevelState
         var target = input.player.GetComponent<Truck>().driverDoor;
         // target is the door Transform itself, so this moves the door object, not a copy.
         target.position = new Vector3(target.position.x, spawn.y, target.position.z);
-        var heightDif = Vector3.zero;
+        var groundPoint = Vector3.zero;
 
         //Check that spawn point on ground
         Ray ray = new Ray(spawn, Vector3.down);
         RaycastHit hit;
         
-        // The ray reaches only 10 units down. On no hit, heightDif stays zero and both points drop
-        // to y = 0.
+        // The ray reaches only 10 units down. On no hit, groundPoint stays zero and both points
+        // drop to y = 0.
         if (Physics.Raycast(ray, out hit, 10.0f))
         {
-            heightDif = hit.point;
+            groundPoint = hit.point;
         }
         
-        spawn = new Vector3(spawn.x, heightDif.y, spawn.z);
-        target.position = new Vector3(target.position.x, heightDif.y, target.position.z);
+        spawn = new Vector3(spawn.x, groundPoint.y, spawn.z);
+        target.position = new Vector3(target.position.x, groundPoint.y, target.position.z);
 
         _character = GameObject.Instantiate(input.player.GetComponent<Truck>().driver);
         _character.transform.position = spawn;

@@ -56,12 +56,12 @@ public class Chase: LevelState
 		input.UpdateHealth(input.player.GetComponent<Truck>().HitPoints);
 		input.UpdateTimer(Timer.TimeStatusInString(_minigameTimer.GetTimeRest));
 
-		var sx = Mathf.Abs(input.player.GetComponent<Drivetrain>().velo);
+		var speed = Mathf.Abs(input.player.GetComponent<Drivetrain>().velo);
 		// velo times 3.6 converts metres per second to km/h; for example 10 gives "36".
-		input.UpdateSpeedometer((sx * 3.6f).ToString("F0"));
+		input.UpdateSpeedometer((speed * 3.6f).ToString("F0"));
 
-		var sz = Mathf.Abs(Vector3.Distance(input.target.position, input.player.position));
-		input.UpdateDistanceometer(sz.ToString("F0"));
+		var distance = Mathf.Abs(Vector3.Distance(input.target.position, input.player.position));
+		input.UpdateDistanceometer(distance.ToString("F0"));
 
 		input.uiManager.SwitchSteerArrows (SettingsController.instance.virtualInput);
 

@@ -151,20 +151,20 @@ public class Investigation: LevelState
 	{
 		for (int i = 0; i < _markers.Count; i++)
 		{
-			var go = _markers[i].GetComponent<GoatCameraTarget> ();
+			var pointer = _markers[i].GetComponent<GoatCameraTarget> ();
 
-			if (go == marker && !go.selected) 
+			if (pointer == marker && !pointer.selected) 
 			{
-				go.Switch(true);
+				pointer.Switch(true);
 				GameRoot.Game.uiManager.description.gameObject.SetActive(true);
-				GameRoot.Game.uiManager.SetDescriptionLabel(go.description);
-				Camera.main.transform.parent.GetComponent<GoatCamera>().target = go.GetComponent<Marker3D>().targetTransform;
+				GameRoot.Game.uiManager.SetDescriptionLabel(pointer.description);
+				Camera.main.transform.parent.GetComponent<GoatCamera>().target = pointer.GetComponent<Marker3D>().targetTransform;
 				Camera.main.transform.parent.GetComponent<GoatCamera>().mode = GoatCameraMode.ClueClose;
 
 			} 
-			else if (go == marker && go.selected)
+			else if (pointer == marker && pointer.selected)
 			{
-				go.Switch(false);
+				pointer.Switch(false);
 				GameRoot.Game.uiManager.SetDescriptionLabel(GameRoot.Game.target.name);
 				GameRoot.Game.uiManager.description.gameObject.SetActive(false);
 
@@ -172,7 +172,7 @@ public class Investigation: LevelState
 				SetUpCamera(GameRoot.Game.target);
 			}else 
 			{
-				go.Switch(false);
+				pointer.Switch(false);
 			}
 		}
 	}

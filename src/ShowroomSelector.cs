@@ -155,7 +155,7 @@ public class ShowroomSelector : MonoBehaviour
     {
         _selectedObject.GetComponent<UpgradeUnitImposter>().UpdateUnit();
 
-        int HP = _selectedObject.GetComponent<UpgradeUnitImposter>().hp;
+        int hitPoints = _selectedObject.GetComponent<UpgradeUnitImposter>().hp;
         int level = _selectedObject.GetComponent<UpgradeUnitImposter>().level;
         // Cost starts at 1200 and is multiplied by 1.2 and floored for each level above 1; level 3
         // gives 1200, then 1440, then 1728.
@@ -168,7 +168,7 @@ public class ShowroomSelector : MonoBehaviour
 
         PlayerPrefsExt.Set(PlayerPrefsExt.PrefKeys.carName, _selectedObject.name);
 
-        PlayerPrefsExt.SetInt(PlayerPrefsExt.PrefKeys.selectedCarHitPoints, HP);
+        PlayerPrefsExt.SetInt(PlayerPrefsExt.PrefKeys.selectedCarHitPoints, hitPoints);
         // Speed is always saved as 100, regardless of CarStats.
         PlayerPrefsExt.SetInt(PlayerPrefsExt.PrefKeys.selectedCarSpeed, 100);
         PlayerPrefsExt.SetInt(PlayerPrefsExt.PrefKeys.selectedCarLevel, level);

@@ -49,10 +49,10 @@ public class SoundManager : MonoBehaviour
 	{
         Debug.Log("SoundManager > update music state: " + isMusicOn);
 		AudioListener[] listeners = FindObjectsOfType<AudioListener>();
-		foreach (AudioListener ls in listeners)
+		foreach (AudioListener listener in listeners)
         {
-            Debug.Log("SoundManager > disable listener: " + ls);
-            ls.enabled = isMusicOn;
+            Debug.Log("SoundManager > disable listener: " + listener);
+            listener.enabled = isMusicOn;
         }
 	}
 

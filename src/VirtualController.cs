@@ -53,16 +53,16 @@ public class VirtualController : MonoBehaviour {
 
 	private void UpdateHorizontalAxis(bool positive, bool negative)
 	{
-		var vertical = VirtualInput.GetAxis(VirtualInput.Axis.Horizontal);
+		var horizontal = VirtualInput.GetAxis(VirtualInput.Axis.Horizontal);
 		if (positive)
 		{
-			vertical = 1;
+			horizontal = 1;
 		}
 		if (negative)
 		{
-			vertical = -1;
+			horizontal = -1;
 		}
-		VirtualInput.SetAxis(VirtualInput.Axis.Horizontal, vertical);
+		VirtualInput.SetAxis(VirtualInput.Axis.Horizontal, horizontal);
 	}
 
 	public void SwitchSiren()
