@@ -75,7 +75,7 @@ public class FreerideCutscene: LevelState
 		// character's height and stays there.
 		lookPoint.position = new Vector3 (lookPoint.position.x, startPoint.y, lookPoint.position.z);
 
-		_character = GameObject.Instantiate(input.player.GetComponent<Truck>().driver) as GameObject;
+		_character = GameObject.Instantiate(input.player.GetComponent<Truck>().driver);
 		_character.transform.position = startPoint;
 		_character.GetComponent<DriverBehavior> ().SetSpeed (1);
 		_character.transform.LookAt (lookPoint);

@@ -48,7 +48,7 @@ public class Intro : LevelState
 		input.target.gameObject.SetActive (false);
 		_mainCamera.gameObject.SetActive (false);
 
-		_cutscene = GameObject.Instantiate (input.levelIn.GetCurrentLevel().cutscene.gameObject) as GameObject;
+		_cutscene = GameObject.Instantiate (input.levelIn.GetCurrentLevel().cutscene.gameObject);
 		_cutscene.GetComponent<CinemaDirector.Cutscene> ().Play ();
 		_cutscene.GetComponent<CinemaDirector.Cutscene>().CutsceneFinished += HandleCutsceneFinished;
 	}

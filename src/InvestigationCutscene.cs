@@ -90,7 +90,7 @@ public class InvestigationCutscene: LevelState
 			Camera.main.transform.parent.GetComponent<GoatCamera>().mode = GoatCameraMode.ThirdPersonCloseRight;
 		}
 
-		_character = GameObject.Instantiate(input.player.GetComponent<Truck>().driver) as GameObject;
+		_character = GameObject.Instantiate(input.player.GetComponent<Truck>().driver);
 		_character.transform.position = startPoint;
 		// Speed zero keeps the driver standing in place.
 		_character.GetComponent<DriverBehavior> ().SetSpeed (0f);

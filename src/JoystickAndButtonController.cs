@@ -22,23 +22,23 @@ public class JoystickAndButtonController : MonoBehaviour
         float forwardActivated = 0.0f;
         float backwardActivated = 0.0f;
         /*---(End of) For tilting horizontal, vertical-----*/
-        if (rightButton != null && ((UITexture)rightButton.GetComponent<UITexture>()).color == (Color)rightButton.pressed)
+        if (rightButton != null && rightButton.GetComponent<UITexture>().color == rightButton.pressed)
         {
             rightActivated = 1.0f;
         }
 
-        if (leftButton != null && ((UITexture)leftButton.GetComponent<UITexture>()).color == (Color)leftButton.pressed)
+        if (leftButton != null && leftButton.GetComponent<UITexture>().color == leftButton.pressed)
         {
             leftActivated = 1.0f;
         }
 
         /*---For tilting horizontal, vertical-----*/
-        if (forwardButton != null && ((UITexture)forwardButton.GetComponent<UITexture>()).color == (Color)forwardButton.pressed)
+        if (forwardButton != null && forwardButton.GetComponent<UITexture>().color == forwardButton.pressed)
         {
             forwardActivated = 1.0f;
         }
 
-        if (backwardButton != null && ((UITexture)backwardButton.GetComponent<UITexture>()).color == (Color)backwardButton.pressed)
+        if (backwardButton != null && backwardButton.GetComponent<UITexture>().color == backwardButton.pressed)
         {
             backwardActivated = 1.0f;
         }

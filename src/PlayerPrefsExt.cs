@@ -64,7 +64,7 @@ public class PlayerPrefsExt
                 {
                     // Listeners hear each key that was already saved, which lets subscribers sync
                     // from disk during a load.
-                    onPrefChanged((PrefKeys)keyValues[i], values[keyValues[i]]);
+                    onPrefChanged(keyValues[i], values[keyValues[i]]);
                 }
             }
             else

@@ -41,7 +41,7 @@ public class Preload : LevelState
 			_mainCamera.gameObject.SetActive (false);
 			input.target.gameObject.SetActive (false);
 
-			_cutscene = GameObject.Instantiate (input.levelIn.GetCurrentLevel().cutscene.gameObject) as GameObject;
+			_cutscene = GameObject.Instantiate (input.levelIn.GetCurrentLevel().cutscene.gameObject);
 			_cutscene.GetComponent<CinemaDirector.Cutscene> ().Play ();
 			_cutscene.GetComponent<CinemaDirector.Cutscene>().CutsceneFinished += HandleCutsceneFinished;
 		} 

@@ -145,13 +145,13 @@ public class SoundManager : MonoBehaviour
     public void PlayWin()
     {
         AudioClip clip = GetRandomClipFrom( completeMission );
-        GetComponent<AudioSource>().Play((ulong)1);
+        GetComponent<AudioSource>().Play(1);
     }
 
     public void PlayFail()
     {
         AudioClip clip = GetRandomClipFrom( failMission );
-        GetComponent<AudioSource>().Play((ulong)1);
+        GetComponent<AudioSource>().Play(1);
     }
     
     private void RandomPlay(AudioClip[] playlist)

@@ -36,7 +36,7 @@ public class WeatherManager : MonoBehaviour
             {
                 if (this._weatherObject != null)
                     GameObject.Destroy(this._weatherObject);
-                this._weatherObject = GameObject.Instantiate(weather.gameObject) as GameObject;
+                this._weatherObject = GameObject.Instantiate(weather.gameObject);
                 this._weatherObject.transform.parent = this.transform;
                 this._currentWeather = this._weatherObject.GetComponent<Weather>();
             }
