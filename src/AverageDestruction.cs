@@ -28,8 +28,7 @@ public class AverageDestruction : Destroyable
     {
         get 
         {
-            ScoringData data = new ScoringData(points, type);
-            return data;
+            return new ScoringData(points, type);
         }
     }
 }

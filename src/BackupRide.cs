@@ -50,15 +50,13 @@ public class BackupRide : LevelState
         {
             Dispose();
             input.SetFailReason("You took too much damage");
-            LevelState fail = new Failure(input);
-            return fail;
+            return new Failure(input);
         }
 
         if(_timeUp){
             Dispose();
             input.SetFailReason("Time is up");
-            LevelState fail = new Failure(input);
-            return fail;
+            return new Failure(input);
         }
 
         // Empty is the fallback when the player type has no case below, for example AmbulanceCar

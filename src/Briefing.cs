@@ -22,8 +22,7 @@ public class Briefing : LevelState
     {
         // Switches to FreerideCutscene once gameStarted is set. Nothing is disposed here.
         if (input.gameStarted) {
-            LevelState missionState = new FreerideCutscene(input);
-            return missionState;
+            return new FreerideCutscene(input);
         }
 
         return this;

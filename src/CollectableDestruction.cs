@@ -87,8 +87,7 @@ public class CollectableDestruction : Destroyable
     {
         get
         {
-            ScoringData data = new ScoringData(points, type);
-            return data;
+            return new ScoringData(points, type);
         }
     }
 }

@@ -58,8 +58,7 @@ public class DrivingAway : LevelState
         {
             Dispose();
             input.SetFailReason("You took too much damage");
-            LevelState goNext = new Failure(input);
-            return goNext;
+            return new Failure(input);
         }
 
         // Если время вышло, то на экран поражения

@@ -56,8 +56,7 @@ public class Extinguish : LevelState
         {
             Dispose();
             input.SetFailReason("You took too much damage");
-            LevelState goNext = new Failure(input);
-            return goNext;
+            return new Failure(input);
         }
 
         // Если все очаги возгорания были потушены, переместить сцену на экран победы

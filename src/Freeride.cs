@@ -50,21 +50,18 @@ public class Freeride : LevelState
         {
             Dispose();
             input.SetFailReason("You took too much damage");
-            LevelState fail = new Failure(input);
-            return fail;
+            return new Failure(input);
         }
 
         if(_timeUp){
             Dispose();
             input.SetFailReason("Time is up");
-            LevelState fail = new Failure(input);
-            return fail;
+            return new Failure(input);
         }
 
         if(_checkpointReached){ 
             Dispose();
-            LevelState nextMission = new InvestigationCutscene (input);
-            return nextMission;
+            return new InvestigationCutscene (input);
         }
 
         //отрисовка HUD

@@ -43,8 +43,7 @@ public class MenuState : StateBase
                 levelInController.GetCurrentLevel().spawnController.SelectPlayerByType(spawn);
                 GameRoot.SetStateByType(StateEnum.GameState);
 
-                int addScore = Mathf.FloorToInt(1200);
-                PlayerPrefsExt.SetInt(PlayerPrefsExt.PrefKeys.totalPlayerScore, addScore);
+                PlayerPrefsExt.SetInt(PlayerPrefsExt.PrefKeys.totalPlayerScore, 1200);
 
             }
 

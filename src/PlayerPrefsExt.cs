@@ -189,8 +189,7 @@ public class PlayerPrefsExt
 	{
 		if ( PlayerPrefs.HasKey( key ) )
 		{
-			string data		  = string.Empty;
-			data            = PlayerPrefs.GetString( key, string.Empty );
+			string data            = PlayerPrefs.GetString( key, string.Empty );
 			string[] info                  = data.Split( ArraySeparator );
 			int            arrayLength     = info.Length;
 			T[]            array           = new T[arrayLength];
@@ -242,8 +241,7 @@ public class PlayerPrefsExt
 	{
 		if (PlayerPrefs.HasKey(key))
 		{
-			string data = string.Empty;
-			data = PlayerPrefs.GetString(key, string.Empty);
+			string data = PlayerPrefs.GetString(key, string.Empty);
 			return (T)Convert.ChangeType(data, typeof(T));
 		}
 		else

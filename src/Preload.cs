@@ -113,9 +113,7 @@ public class Preload : LevelState
 
 			// Gives the new player vehicle a downward speed before Briefing starts.
 			input.player.GetComponent<Rigidbody>().velocity = Vector3.up * -5;
-			LevelState s2 = new Briefing(input);
-
-			return s2;
+			return new Briefing(input);
 		}
 
 		return this;

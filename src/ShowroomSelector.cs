@@ -159,7 +159,7 @@ public class ShowroomSelector : MonoBehaviour
         int level = _selectedObject.GetComponent<UpgradeUnitImposter>().level;
         // Cost starts at 1200 and is multiplied by 1.2 and floored for each level above 1; level 3
         // gives 1200, then 1440, then 1728.
-        int upgradeCost = Mathf.FloorToInt(1200);
+        int upgradeCost = 1200;
 
         for (int i = 1; i < level; i++)
         {

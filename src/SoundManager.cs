@@ -144,13 +144,13 @@ public class SoundManager : MonoBehaviour
     
     public void PlayWin()
     {
-        AudioClip clip = GetRandomClipFrom( completeMission );
+        GetRandomClipFrom( completeMission );
         GetComponent<AudioSource>().Play(1);
     }
 
     public void PlayFail()
     {
-        AudioClip clip = GetRandomClipFrom( failMission );
+        GetRandomClipFrom( failMission );
         GetComponent<AudioSource>().Play(1);
     }
     

@@ -56,8 +56,7 @@ public class Towage : LevelState
         {
             Dispose();
             input.SetFailReason("You took too much damage");
-            LevelState goNext = new Failure(input);
-            return goNext;
+            return new Failure(input);
         }
 
         // Если время вышло, то на экран поражения
