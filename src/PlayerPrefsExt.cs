@@ -189,7 +189,7 @@ public class PlayerPrefsExt
 	{
 		if ( PlayerPrefs.HasKey( key ) )
 		{
-			string data            = PlayerPrefs.GetString( key, string.Empty );
+			string data = PlayerPrefs.GetString( key, string.Empty );
 			string[] info                  = data.Split( ArraySeparator );
 			int            arrayLength     = info.Length;
 			T[]            array           = new T[arrayLength];
